@@ -20,7 +20,7 @@ namespace SelfHostedTcpAndSilverlight
             sh.AddServiceEndpoint(typeof(IImageBytesByUrl), new NetTcpBinding(SecurityMode.None), "").Binding.ReceiveTimeout = TimeSpan.FromSeconds(60);
             sh.AddServiceEndpoint(typeof(ITcpPolicyRetriever), new WebHttpBinding(), "").Behaviors.Add(new WebHttpBehavior());
 
-            sh.AddServiceEndpoint(typeof(IMetadataExchange), MetadataExchangeBindings.CreateMexTcpBinding(), "mex");
+            sh.AddServiceEndpoint(typeof(IMetadataExchange), MetadataExchangeBindings.CreateMexHttpBinding(), "mex");
 
             sh.Open();
 
