@@ -8,8 +8,9 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using GoogleSearchConvBeltPanel;
 using GoogleSearchConvBeltUserControl;
-using DemoProject.ServiceReference1;
+using GoogleSearchConvBeltUserControl.ServiceReference1;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Threading;
 
 namespace DemoProject
@@ -79,7 +80,7 @@ namespace DemoProject
                 {
                     // The UI is changed on the dispatcher, since the result is checked after an
                     // await on a worker task.
-                    Dispatcher.InvokeAsync(() =>
+                    Dispatcher.BeginInvoke(() =>
                         {
                             this.CrossDomainMsg.Visibility = System.Windows.Visibility.Visible;
 
@@ -97,7 +98,7 @@ namespace DemoProject
                 }
                 else
                 {
-                    Dispatcher.InvokeAsync(() =>
+                    Dispatcher.BeginInvoke(() =>
                         {
                             this.CrossDomainMsg.Visibility = System.Windows.Visibility.Collapsed;
 
@@ -114,7 +115,7 @@ namespace DemoProject
             
         }
 
-        private void ucGoogleSearchConvBelt_ShowLargeImage(object sender, UncoveredImageClickedEventArgs e)
+        private void ucGoogleSearchConvBelt_ShowLargeImage(object sender, ClickableImageClickedEventArgs e)
         {
             // The content is set before the transform so the template is bound before the
             // storyboard starts at the clicked image's position and scale.

@@ -4,8 +4,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using GoogleSearchConvBelt.ServiceReference1;
+using GoogleSearchConvBeltUserControl.ServiceReference1;
 using System.Threading;
+using System.Threading.Tasks;
 using GoogleSearchConvBeltPanel;
 using GoogleSearchConvBeltUserControl;
 using System.Windows.Browser;
@@ -62,7 +63,7 @@ namespace GoogleSearchConvBelt
             {
                 // The result is applied through the Dispatcher because this code continues off the
                 // UI thread after the background task.
-                this.Dispatcher.InvokeAsync(() =>
+                this.Dispatcher.BeginInvoke(() =>
                    {
                         CrossDomainMsg.Visibility = Visibility.Visible;
                         grdSearchBelts.Opacity = 0.1;
@@ -77,7 +78,7 @@ namespace GoogleSearchConvBelt
             }
             else
             {
-                this.Dispatcher.InvokeAsync(() =>
+                this.Dispatcher.BeginInvoke(() =>
                 {
                     grdSearchBelts.IsHitTestVisible = true;
                     CrossDomainMsg.Visibility = Visibility.Collapsed;

@@ -25,6 +25,22 @@ namespace GoogleSearchConvBeltUserControl
             // The view model gets this control's Dispatcher, and the property-changed handlers
             // below cast DataContext to it.
             DataContext = new ViewModel(Dispatcher);
+            (DataContext as ViewModel).FetchingResults += ViewModel_FetchingResults;
+            (DataContext as ViewModel).OnResults += ViewModel_OnResults;
+        }
+
+        private void ViewModel_FetchingResults(object sender, EventArgs e)
+        {
+            VisualStateManager.GoToState(this, "WaitForResults", true);
+        }
+
+        /// <summary>
+        /// The items stay hidden until every thumbnail has loaded.
+        /// </summary>
+        private void ViewModel_OnResults(object sender, EventArgs e)
+        {
+            AnimConvbeltPanel.ShowChildren();
+            VisualStateManager.GoToState(this, "OnResults", true);
         }
 
         #endregion
