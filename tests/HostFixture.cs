@@ -41,7 +41,7 @@ namespace SelfHostedTcpAndSilverlight.Tests
                 {
                     HostError = ex;
                 }
-            });
+            }) { IsBackground = true };
             HostThread.Start();
 
             DateTime deadline = DateTime.Now.AddSeconds(30);
