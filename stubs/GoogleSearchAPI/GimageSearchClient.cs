@@ -59,7 +59,7 @@ namespace Google.API.Search
             string[] searchWords = Words(keyword);
             return catalogue.Split('\n')
                 .Select(line => line.Trim().Split('\t'))
-                .Where(fields => fields.Length == 3 && searchWords.All(word => Words(fields[0]).Contains(word)))
+                .Where(fields => fields.Length == 3 && searchWords.All(Words(fields[0]).Contains))
                 .Take(resultCount)
                 .Select(fields => (IImageResult)new ImageResult(new Uri(CatalogueUrl, fields[1]).AbsoluteUri, new Uri(CatalogueUrl, fields[2]).AbsoluteUri))
                 .ToList();
