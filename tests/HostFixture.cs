@@ -26,6 +26,7 @@ namespace SelfHostedTcpAndSilverlight.Tests
             ImagesUrl = "http://localhost:" + ((IPEndPoint)freePort.LocalEndpoint).Port + "/";
             freePort.Stop();
             ImageServer.Prefixes.Add(ImagesUrl);
+            ImageServer.Prefixes.Add(LoopbackImagesUrl);
             ImageServer.Start();
             ImageServer.BeginGetContext(ServeImage, null);
 
@@ -55,6 +56,14 @@ namespace SelfHostedTcpAndSilverlight.Tests
         }
 
         public string ImagesUrl { get; private set; }
+
+        /// <summary>
+        /// The same images by the loopback address, a host that App.config does not let the service fetch from.
+        /// </summary>
+        public string LoopbackImagesUrl
+        {
+            get { return ImagesUrl.Replace("localhost", IPAddress.Loopback.ToString()); }
+        }
 
         /// <summary>
         /// The bytes served for a path; each path gives its own.

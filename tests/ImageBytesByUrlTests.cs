@@ -84,6 +84,18 @@ namespace SelfHostedTcpAndSilverlight.Tests
         }
 
         [Fact]
+        public void GetImageBytesRefusesAnAddressOfThisMachine()
+        {
+            ImageBytesByUrlClient client = NewClient();
+            TaskCompletionSource<GetImageBytesCompletedEventArgs> done = new TaskCompletionSource<GetImageBytesCompletedEventArgs>();
+            client.GetImageBytesCompleted += (s, e) => done.SetResult(e);
+
+            client.GetImageBytesAsync(Host.LoopbackImagesUrl + "large.png");
+
+            Assert.IsAssignableFrom<FaultException>(Reply(done).Error);
+        }
+
+        [Fact]
         public void GetImagesBytesReturnsTheBytesInTheOrderOfTheUrls()
         {
             ImageBytesByUrlClient client = NewClient();

@@ -47,13 +47,16 @@ namespace GoogleSearchConvBelt
                 var mre = new System.Threading.ManualResetEvent(false);
                 myClnt.EchoCompleted += (s,e) =>
                 {
-                    EchoReturned = e.Result;
+                    if (e.Error == null && !e.Cancelled)
+                    {
+                        EchoReturned = e.Result;
+                    }
                     mre.Set();
                 };
 
                 myClnt.EchoAsync("ff");
-                // The wait gives up after 2000 ms, leaving EchoReturned empty, which is then
-                // treated as the service being unavailable.
+                // A failed or cancelled echo, or none within 2000 ms, leaves EchoReturned empty,
+                // which is then treated as the service being unavailable.
                 mre.WaitOne(2000);
             } );
 

@@ -458,14 +458,14 @@ namespace GoogleSearchConvBeltPanel
 
 		/// <summary>
 		/// This sets the direction and the slots for the current children. Their initial order and
-		/// transforms always use the forward layout.
+		/// transforms use the layout of that direction.
 		/// </summary>
 		public void InitNewChildren(int dir, int total)
 		{
 			CurrAnimationDir = dir;
 			CreatePositions(total);
-            RearrangeChildrenForLoopOrder(1);
-			SetPositionBaesdTransformations(1);
+            RearrangeChildrenForLoopOrder(dir);
+			SetPositionBaesdTransformations(dir);
 		}
 
         public void ShowChildren()

@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Windows;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -49,21 +51,27 @@ namespace GoogleSearchConvBeltPanel
 
         private static void ItemsSourceChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
-            // A source that is not an IEnumerable of objects gives null here, and the constructor
-            // then throws.
+            // Any sequence is taken, of objects or of values; no source gives an empty model.
             Model = new ObservableCollection<object>(
-                e.NewValue as IEnumerable<object>);
+                (e.NewValue as IEnumerable ?? new object[0]).Cast<object>());
 
-            Model.CollectionChanged += new NotifyCollectionChangedEventHandler(c_CollectionChanged);
+            // The handler watches the bound source itself, and no longer the one it replaces.
+            if (e.OldValue is INotifyCollectionChanged)
+            {
+                (e.OldValue as INotifyCollectionChanged).CollectionChanged -= new NotifyCollectionChangedEventHandler(c_CollectionChanged);
+            }
+            if (e.NewValue is INotifyCollectionChanged)
+            {
+                (e.NewValue as INotifyCollectionChanged).CollectionChanged += new NotifyCollectionChangedEventHandler(c_CollectionChanged);
+            }
             // Pane is null if the target is not an AnimConvbeltPanel, so the loop below would
             // throw.
             Pane = obj as AnimConvbeltPanel;
 
-            // An empty source leaves the panel's existing children in place.
+            // An empty source empties the panel as well.
+            Pane.Children.Clear();
             if (Model.Count > 0)
             {
-                Pane.Children.Clear();
-
                 foreach (Object o in Model)
                 {
                     ContentPresenter cp = new ContentPresenter();
@@ -92,15 +100,28 @@ namespace GoogleSearchConvBeltPanel
 
         static void c_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // Only the first new item is read, and it must be an Image; other change kinds, such
-            // as removals, have no NewItems and throw here.
-            Image im = e.NewItems[0] as Image;
+            // The presenters of items that left the source are taken off the panel. Of the new
+            // items only the first is added, with the panel's template, and the panel is laid out
+            // again for the new count.
+            foreach (ContentPresenter gone in Pane.Children.OfType<ContentPresenter>()
+                .Where(p => !((IEnumerable)sender).Cast<object>().Contains(p.Content)).ToList())
+            {
+                Pane.Children.Remove(gone);
+            }
 
-            ContentPresenter cp = new ContentPresenter();
-            cp.ContentTemplate = null;
-            cp.Content = im;
+            if (e.NewItems != null && e.NewItems.Count > 0)
+            {
+                ContentPresenter cp = new ContentPresenter();
+                cp.ContentTemplate = Pane.GetValue(ItemTemplateProperty) as DataTemplate;
+                cp.Content = e.NewItems[0];
 
-            Pane.Children.Add(cp);
+                Pane.AddChild(cp, Pane.Children.Count + 1);
+            }
+
+            if (Pane.Children.Count > 0)
+            {
+                Pane.InitNewChildren(1, Pane.Children.Count);
+            }
         }
 
 

@@ -3,6 +3,7 @@ using Google.API.Search;
 using System.Windows.Media.Imaging;
 using GoogleSearchConvBeltUserControl.ServiceReference1;
 using System.IO;
+using System.ServiceModel;
 
 namespace GoogleSearchConvBeltUserControl
 {
@@ -114,8 +115,13 @@ namespace GoogleSearchConvBeltUserControl
 
             serviceClient.GetImageBytesCompleted += (s, e) =>
             {
-                // Reading e.Result rethrows any error or cancellation from the service call,
-                // inside this handler.
+                // A failed or cancelled call leaves ImageSrcHighRes as it is.
+                if (e.Error != null || e.Cancelled)
+                {
+                    serviceClient.Abort();
+                    return;
+                }
+                ((ICommunicationObject)serviceClient).BeginClose(null, null);
                 byte[] resBytes = e.Result;
                 MemoryStream ms = new MemoryStream(resBytes);
                 BitmapImage bi = new BitmapImage();

@@ -41,18 +41,22 @@ namespace GoogleSearchConvBeltUserControl
         }
 
         /// <summary>
-        /// Runs each time a new collection is assigned; the previous collection's handler stays
-        /// subscribed.
+        /// Runs each time a new collection is assigned; the previous collection's handler is
+        /// removed, and no collection counts as an empty one.
         /// </summary>
         private static void ChildrenChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
-            c = e.NewValue as ObservableCollection<MyImageRes>;
+            if (e.OldValue != null)
+            {
+                (e.OldValue as ObservableCollection<MyImageRes>).CollectionChanged -= new NotifyCollectionChangedEventHandler(c_CollectionChanged);
+            }
+            c = e.NewValue as ObservableCollection<MyImageRes> ?? new ObservableCollection<MyImageRes>();
             c.CollectionChanged += new NotifyCollectionChangedEventHandler(c_CollectionChanged);
             pt = obj as AnimConvbeltPanel;
-            // An empty collection leaves the panel's existing children in place.
+            // An empty collection empties the panel as well.
+            pt.Children.Clear();
             if (c.Count > 0)
             {
-                pt.Children.Clear();
                 foreach (MyImageRes r in c)
                 {
                     ContentPresenter cp = new ContentPresenter();
@@ -83,12 +87,14 @@ namespace GoogleSearchConvBeltUserControl
             {
                 return;
             }
-            // Only the first new item is used, and it is added without the shared template.
-            Image imageRow = e.NewItems[0] as Image;
+            // Only the first new item is used; it is added with the shared template, and the panel
+            // is laid out again for the new count.
+            MyImageRes imageRow = e.NewItems[0] as MyImageRes;
             ContentPresenter cp = new ContentPresenter();
-            cp.ContentTemplate = null;
+            cp.ContentTemplate = Application.Current.Resources["ImageDataTemplate"] as DataTemplate;
             cp.Content = imageRow;
-            pt.Children.Add(cp);
+            pt.AddChild(cp, pt.Children.Count + 1);
+            pt.InitNewChildren(1, pt.Children.Count);
         }
     }
 }

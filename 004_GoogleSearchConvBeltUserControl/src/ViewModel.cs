@@ -10,6 +10,7 @@ using System.Windows.Threading;
 using System;
 using System.Windows.Input;
 using System.Threading.Tasks;
+using System.ServiceModel;
 
 namespace GoogleSearchConvBeltUserControl
 {
@@ -162,8 +163,16 @@ namespace GoogleSearchConvBeltUserControl
 
             GimageSearchClient gisc = new GimageSearchClient();
             // Wraps the client's Begin/End pair in a task, using the search text and the selected
-            // maximum as arguments.
-            var asyRes = await Task<IList<IImageResult>>.Factory.FromAsync<string, int>(gisc.BeginSearch, gisc.EndSearch, this._SearchText, this.MaxNumOfResultsSelected, null);
+            // maximum as arguments. A search that fails leaves the belt as it is.
+            IList<IImageResult> asyRes;
+            try
+            {
+                asyRes = await Task<IList<IImageResult>>.Factory.FromAsync<string, int>(gisc.BeginSearch, gisc.EndSearch, this._SearchText, this.MaxNumOfResultsSelected, null);
+            }
+            catch (Exception)
+            {
+                return;
+            }
 
             IList<IImageResult> res = asyRes;
 
@@ -176,6 +185,16 @@ namespace GoogleSearchConvBeltUserControl
                 ImageBytesByUrlClient serviceClient = new ImageBytesByUrlClient();
                 serviceClient.GetImagesBytesCompleted += (s, e) =>
                 {
+                    // Without the bytes, each image loads from its thumbnail URL, as without the
+                    // service.
+                    if (e.Error != null || e.Cancelled)
+                    {
+                        serviceClient.Abort();
+                        this.Images = new ObservableCollection<MyImageRes>(res.Select(ir => new MyImageRes(this, ir)));
+                        return;
+                    }
+                    ((ICommunicationObject)serviceClient).BeginClose(null, null);
+
                     foreach (var item in e.Result)
                     {
                         using (MemoryStream ms = new MemoryStream(item))
@@ -207,8 +226,8 @@ namespace GoogleSearchConvBeltUserControl
 
         private bool CanSearch(object param)
         {
-            // A null SearchText passes this check; only the empty string disables the search.
-            return SearchText != "";
+            // An empty or unset SearchText disables the search.
+            return !string.IsNullOrEmpty(SearchText);
         }
 
         /// <summary>

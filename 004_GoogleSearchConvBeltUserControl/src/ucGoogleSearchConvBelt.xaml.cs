@@ -98,7 +98,7 @@ namespace GoogleSearchConvBeltUserControl
 
         private void TextBox_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Enter)
+            if (e.Key == Key.Enter && (DataContext as ViewModel).SearchCommand.CanExecute(null))
             {
                 (DataContext as ViewModel).DoSearch(null);
             }
@@ -119,8 +119,8 @@ namespace GoogleSearchConvBeltUserControl
 
             // Index 1 is the element just below the topmost hit; when that is the inside-zone
             // polygon, or the search grid is under the pointer, the pointer is over the search
-            // area. Fewer than two hits make ElementAt throw.
-            if (lsUIE.ElementAt(1) == polyConvBeltInsideZone || lsUIE.Contains(grid))
+            // area. With fewer than two hits there is no such element.
+            if (lsUIE.ElementAtOrDefault(1) == polyConvBeltInsideZone || lsUIE.Contains(grid))
             {
                 AnimConvbeltPanel.StopSpinAnimation();
                 // Entering Unknown runs its storyboard, whose completion selects and focuses the

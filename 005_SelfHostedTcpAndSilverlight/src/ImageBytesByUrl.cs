@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Net;
+using System.Net.Sockets;
+using System.Configuration;
 using System.Windows;
 using System.ServiceModel;
 
@@ -11,6 +13,12 @@ namespace SelfHostedTcpAndSilverlight
 {
     public class ImageBytesByUrl:IImageBytesByUrl,ITcpPolicyRetriever
     {
+        /// <summary>
+        /// Host names that may be fetched although they resolve to this machine or the local network (setting LocalImageHosts).
+        /// </summary>
+        private static readonly string[] LocalImageHosts = (ConfigurationManager.AppSettings["LocalImageHosts"] ?? "")
+            .Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+
         public string Echo(string text)
         {
             return text + "****";
@@ -49,14 +57,36 @@ namespace SelfHostedTcpAndSilverlight
                 {
                     throw new ArgumentException("Only http and https addresses are supported.", "Url");
                 }
-                WebClient client = new WebClient();
-                byte[] Result = client.DownloadData(address);
-                return Result;
+                if (!LocalImageHosts.Contains(address.Host, StringComparer.OrdinalIgnoreCase) &&
+                    Dns.GetHostAddresses(address.DnsSafeHost).Any(IsLocalAddress))
+                {
+                    throw new ArgumentException("Addresses of this machine and of the local network are not supported.", "Url");
+                }
+                using (WebClient client = new WebClient())
+                {
+                    byte[] Result = client.DownloadData(address);
+                    return Result;
+                }
             }
             catch (Exception)
             {
                 throw;
             }
+        }
+
+        private static bool IsLocalAddress(IPAddress ip)
+        {
+            if (ip.IsIPv4MappedToIPv6)
+            {
+                ip = ip.MapToIPv4();
+            }
+            byte[] b = ip.GetAddressBytes();
+            if (ip.AddressFamily == AddressFamily.InterNetworkV6)
+            {
+                return IPAddress.IsLoopback(ip) || ip.IsIPv6LinkLocal || ip.IsIPv6SiteLocal || (b[0] & 0xfe) == 0xfc || ip.Equals(IPAddress.IPv6Any);
+            }
+            return b[0] == 0 || b[0] == 10 || b[0] == 127 || (b[0] == 169 && b[1] == 254) || (b[0] == 172 && (b[1] & 0xf0) == 16) ||
+                (b[0] == 192 && b[1] == 168) || (b[0] == 100 && (b[1] & 0xc0) == 64);
         }
 
         public IEnumerable<byte[]> GetImagesBytes(IEnumerable<string> Urls)
