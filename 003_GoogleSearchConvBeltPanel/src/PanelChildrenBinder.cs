@@ -103,8 +103,9 @@ namespace GoogleSearchConvBeltPanel
             // The presenters of items that left the source are taken off the panel. Of the new
             // items only the first is added, with the panel's template, and the panel is laid out
             // again for the new count.
+            List<object> items = ((IEnumerable)sender).Cast<object>().ToList();
             foreach (ContentPresenter gone in Pane.Children.OfType<ContentPresenter>()
-                .Where(p => !((IEnumerable)sender).Cast<object>().Contains(p.Content)).ToList())
+                .Where(p => !items.Contains(p.Content)).ToList())
             {
                 Pane.Children.Remove(gone);
             }
