@@ -88,9 +88,9 @@ namespace DemoProject
                             this.IsEnabled = false;
                             // Every child of grdSearchBelts is cast to ucGoogleSearchConvBelt, so
                             // any other kind of child would give a null reference here.
-                            foreach (var xx in this.grdSearchBelts.Children)
+                            foreach (var item in this.grdSearchBelts.Children)
                             {
-                                (xx as ucGoogleSearchConvBelt).IsImageBytesByUrlServiceAlive = false;
+                                (item as ucGoogleSearchConvBelt).IsImageBytesByUrlServiceAlive = false;
                             }
                         }
                         );
@@ -103,9 +103,9 @@ namespace DemoProject
                             this.CrossDomainMsg.Visibility = System.Windows.Visibility.Collapsed;
 
                             this.grdSearchBelts.Opacity = 1;
-                            foreach (var xx in this.grdSearchBelts.Children)
+                            foreach (var item in this.grdSearchBelts.Children)
                             {
-                                (xx as ucGoogleSearchConvBelt).IsImageBytesByUrlServiceAlive = true;
+                                (item as ucGoogleSearchConvBelt).IsImageBytesByUrlServiceAlive = true;
                             }
 
                         }

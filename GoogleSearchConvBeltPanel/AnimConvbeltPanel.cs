@@ -262,11 +262,11 @@ namespace GoogleSearchConvBeltPanel
                 {
                     if (dir > 0)
                     {
-                        bool b = Children.Count % 2 == 0;
+                        bool isEven = Children.Count % 2 == 0;
                         UIElement itemb1 = Children[Children.Count - 1];
                         Children.Remove(itemb1);
 
-                        Children.Insert(Children.Count / 2+(b?1:0), itemb1);                        
+                        Children.Insert(Children.Count / 2+(isEven?1:0), itemb1);                        
                     }
                     else
                     {
@@ -312,15 +312,15 @@ namespace GoogleSearchConvBeltPanel
             {
                 // Moving backward, the first and last children are moved to the middle split.
                 // Whether the count is even decides which one ends up first.
-                bool b = Children.Count % 2 == 0;
+                bool isEven = Children.Count % 2 == 0;
                 UIElement itemFirst = Children[0];
                 Children.Remove(itemFirst);
 
                 UIElement itemLast = Children[Children.Count - 1];
                 Children.Remove(itemLast);
 
-                Children.Insert(Children.Count / 2, b ? itemFirst : itemLast);
-                Children.Insert(Children.Count / 2, b ? itemLast : itemFirst);
+                Children.Insert(Children.Count / 2, isEven ? itemFirst : itemLast);
+                Children.Insert(Children.Count / 2, isEven ? itemLast : itemFirst);
             }
             else
             {
@@ -338,7 +338,7 @@ namespace GoogleSearchConvBeltPanel
             // The wait runs on a worker thread so the UI thread stays free to raise the storyboard
             // Completed events that release it. The code after the await runs once every child has
             // finished this step.
-            await TaskEx.Run(() => WaitForAll1());
+            await TaskEx.Run(() => WaitForAll());
 
             // In Manual mode each finished step makes the next one 10% longer, so a fast spin
             // slows down on its own. For example 0.36s becomes 0.396s, then 0.436s, and so on
@@ -391,7 +391,7 @@ namespace GoogleSearchConvBeltPanel
             if (CompAnimCounter == Children.Count) { are.Set(); }            
         }
 
-        private void WaitForAll1()
+        private void WaitForAll()
         {
             are.WaitOne();
             are.Dispose();

@@ -58,11 +58,11 @@ namespace GoogleSearchConvBeltPanel
             // The handler watches the bound source itself, and no longer the one it replaces.
             if (e.OldValue is INotifyCollectionChanged)
             {
-                (e.OldValue as INotifyCollectionChanged).CollectionChanged -= new NotifyCollectionChangedEventHandler(c_CollectionChanged);
+                (e.OldValue as INotifyCollectionChanged).CollectionChanged -= new NotifyCollectionChangedEventHandler(ItemsSource_CollectionChanged);
             }
             if (e.NewValue is INotifyCollectionChanged)
             {
-                (e.NewValue as INotifyCollectionChanged).CollectionChanged += new NotifyCollectionChangedEventHandler(c_CollectionChanged);
+                (e.NewValue as INotifyCollectionChanged).CollectionChanged += new NotifyCollectionChangedEventHandler(ItemsSource_CollectionChanged);
             }
             // Pane is null if the target is not an AnimConvbeltPanel, so the loop below would
             // throw.
@@ -98,7 +98,7 @@ namespace GoogleSearchConvBeltPanel
             }
         }
 
-        static void c_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        static void ItemsSource_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             // The presenters of items that left the source are taken off the panel. Of the new
             // items only the first is added, with the panel's template, and the panel is laid out

@@ -22,9 +22,9 @@ namespace GoogleSearchConvBeltUserControl
         /// These fields are static, so they hold the most recently bound collection and panel,
         /// shared by every panel using this property.
         /// </summary>
-        private static ObservableCollection<MyImageRes> c = null;
-        private static AnimConvbeltPanel pt = null;
-        private static DataTemplate dt = null;
+        private static ObservableCollection<MyImageRes> Images = null;
+        private static AnimConvbeltPanel Pane = null;
+        private static DataTemplate Template = null;
 
         private PanelChildrenBinder()
         {
@@ -48,39 +48,39 @@ namespace GoogleSearchConvBeltUserControl
         {
             if (e.OldValue != null)
             {
-                (e.OldValue as ObservableCollection<MyImageRes>).CollectionChanged -= new NotifyCollectionChangedEventHandler(c_CollectionChanged);
+                (e.OldValue as ObservableCollection<MyImageRes>).CollectionChanged -= new NotifyCollectionChangedEventHandler(Images_CollectionChanged);
             }
-            c = e.NewValue as ObservableCollection<MyImageRes> ?? new ObservableCollection<MyImageRes>();
-            c.CollectionChanged += new NotifyCollectionChangedEventHandler(c_CollectionChanged);
-            pt = obj as AnimConvbeltPanel;
+            Images = e.NewValue as ObservableCollection<MyImageRes> ?? new ObservableCollection<MyImageRes>();
+            Images.CollectionChanged += new NotifyCollectionChangedEventHandler(Images_CollectionChanged);
+            Pane = obj as AnimConvbeltPanel;
             // An empty collection empties the panel as well.
-            pt.Children.Clear();
-            if (c.Count > 0)
+            Pane.Children.Clear();
+            if (Images.Count > 0)
             {
-                foreach (MyImageRes r in c)
+                foreach (MyImageRes r in Images)
                 {
                     ContentPresenter cp = new ContentPresenter();
                     cp.HorizontalAlignment = HorizontalAlignment.Center;
                     cp.VerticalAlignment = VerticalAlignment.Center;
                     // The template is looked up once in application resources and reused for every
                     // later item.
-                    if (PanelChildrenBinder.dt == null)
+                    if (PanelChildrenBinder.Template == null)
                     {
-                        PanelChildrenBinder.dt = Application.Current.Resources["ImageDataTemplate"] as DataTemplate;
+                        PanelChildrenBinder.Template = Application.Current.Resources["ImageDataTemplate"] as DataTemplate;
                     }
-                    cp.ContentTemplate = PanelChildrenBinder.dt;
+                    cp.ContentTemplate = PanelChildrenBinder.Template;
                     cp.Content = r;
                     // Every child is added with the total count, so the panel knows the final size
                     // while it is still filling.
-                    pt.AddChild(cp, c.Count);
+                    Pane.AddChild(cp, Images.Count);
                 }
                 // Called only after all children are added; starts from index 1 over the full
                 // count.
-                pt.InitNewChildren(1, c.Count);
+                Pane.InitNewChildren(1, Images.Count);
             }
         }
 
-        static void c_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        static void Images_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             // Removals and resets carry no new items and change nothing here.
             if (e.NewItems == null || e.NewItems.Count == 0)
@@ -93,8 +93,8 @@ namespace GoogleSearchConvBeltUserControl
             ContentPresenter cp = new ContentPresenter();
             cp.ContentTemplate = Application.Current.Resources["ImageDataTemplate"] as DataTemplate;
             cp.Content = imageRow;
-            pt.AddChild(cp, pt.Children.Count + 1);
-            pt.InitNewChildren(1, pt.Children.Count);
+            Pane.AddChild(cp, Pane.Children.Count + 1);
+            Pane.InitNewChildren(1, Pane.Children.Count);
         }
     }
 }
