@@ -34,7 +34,7 @@ namespace GoogleSearchConvBelt
                 Application.Current.MainWindow.WindowState = WindowState.Maximized;
             }
 
-            cpClickedLargeImage.ContentTemplate = (DataTemplate)Resources[Application.Current.IsRunningOutOfBrowser ?
+            cpClickedLargeImage.ContentTemplate = Resources[Application.Current.IsRunningOutOfBrowser ?
                 "ImageDataTemplateHighResOOB" : "ImageDataTemplateHighResWEB"] as DataTemplate;
         }
 

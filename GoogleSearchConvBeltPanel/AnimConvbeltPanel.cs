@@ -292,7 +292,7 @@ namespace GoogleSearchConvBeltPanel
             {
                 for (int i = 0; i < sb.Children.Count; i++)
                 {
-                    (sb.Children[i] as DoubleAnimationUsingKeyFrames).Duration = ts;
+                    sb.Children[i].Duration = ts;
                     ((sb.Children[i] as DoubleAnimationUsingKeyFrames).KeyFrames[0] as EasingDoubleKeyFrame).KeyTime = ts;
 
                     // Begin restarts the storyboard with the shortened duration, taking it from
@@ -446,7 +446,7 @@ namespace GoogleSearchConvBeltPanel
             // clipped.
             for(int i = 0; i < StBo.Children.Count; i++)
             {
-                (StBo.Children[i] as DoubleAnimationUsingKeyFrames).Duration = ShiftAnimStepDurationCurr;
+                StBo.Children[i].Duration = ShiftAnimStepDurationCurr;
                 ((StBo.Children[i] as DoubleAnimationUsingKeyFrames).KeyFrames[0] as EasingDoubleKeyFrame).KeyTime =
                     ShiftAnimStepDurationCurr;
             }
@@ -696,7 +696,7 @@ namespace GoogleSearchConvBeltPanel
             {
                 // For example, with MidPosition 3 the slots sit at 0, 1/9, 4/9 and 1 of
                 // LengthToCoverDown.
-                return (Math.Pow(((double)PointsCounter / (double)MidPosition), InterpolationPower) * LengthToCoverDown);
+                return (Math.Pow(((double)PointsCounter / MidPosition), InterpolationPower) * LengthToCoverDown);
             }
         }
 
@@ -710,7 +710,7 @@ namespace GoogleSearchConvBeltPanel
         {            
             double InterpolationPower = 2.0;
             int RealLength = NumOfDivisions-(MidPosition + 1);
-            double Percentage = ((double)(NumOfDivisions - PointsCounter)) / ((double)RealLength);
+            double Percentage = (double)(NumOfDivisions - PointsCounter) / RealLength;
             return Math.Pow(Percentage, InterpolationPower) * LengthToCover;
         }
 
@@ -744,7 +744,7 @@ namespace GoogleSearchConvBeltPanel
                 tmp_midpos = total - midpos - 1;
             }
 
-            double RealValue = Math.Pow((double)tmp_pos / (double)(tmp_midpos), tmp_pow);
+            double RealValue = Math.Pow((double)tmp_pos / tmp_midpos, tmp_pow);
 
             double ValueToRet = MinScale + RealValue * FactRange;
 

@@ -14,7 +14,7 @@ namespace GoogleSearchConvBeltUserControl
         {
             ((MouseButtonEventArgs) parameter).Handled = true; // prevent context menu after right click
 
-            (((AssociatedObject as FrameworkElement).DataContext as MyImageRes) as MyImageRes).MarkUnmark();
+            ((AssociatedObject as FrameworkElement).DataContext as MyImageRes).MarkUnmark();
         }
     }
 }
