@@ -145,18 +145,14 @@ namespace DemoProject
             // and Y translate animations.
             sbImageToCenterLarge = Resources["sbImageToCenterLarge"] as Storyboard;
 
-            var dblAniTransX = sbImageToCenterLarge.Children[1] as DoubleAnimationUsingKeyFrames;
-            dblAniTransX.KeyFrames[0].Value = e.NewSize.Width/2;
+            (sbImageToCenterLarge.Children[1] as DoubleAnimationUsingKeyFrames).KeyFrames[0].Value = e.NewSize.Width/2;
 
-            var dblAniTransY = sbImageToCenterLarge.Children[2] as DoubleAnimationUsingKeyFrames;
-            dblAniTransY.KeyFrames[0].Value = e.NewSize.Height / 2;
+            (sbImageToCenterLarge.Children[2] as DoubleAnimationUsingKeyFrames).KeyFrames[0].Value = e.NewSize.Height / 2;
         }
 
         private void cpClickedLargeImage_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            Storyboard sbFlyOutLargeImage = Resources["sbLargeImageHide"] as Storyboard;
-
-            sbFlyOutLargeImage.Begin();
+            (Resources["sbLargeImageHide"] as Storyboard).Begin();
         }
           
     }

@@ -399,10 +399,6 @@ namespace GoogleSearchConvBeltPanel
 
         private Storyboard AnimateChildToPos(UIElement child, int pos, int dir)
         {
-            TransformGroup TrGe = child.RenderTransform as TransformGroup;
-            ScaleTransform ScaTr = TrGe.Children[0] as ScaleTransform;
-            TranslateTransform TrTr = TrGe.Children[1] as TranslateTransform;
-
             double ttX, ttY, scalexy;
             GetChildTransformsValsByPos(pos, out ttX, out ttY, out scalexy,dir);            
 
@@ -482,7 +478,7 @@ namespace GoogleSearchConvBeltPanel
         /// angle of the panel diagonal. ActualWidth and ActualHeight must already be laid out for
         /// the sizes to mean anything.
         /// </summary>
-        private void CreatePositions(int total)
+        private void CreatePositions(int NumOfDivisions)
         {
             List<TransformationPosition> positions = new List<TransformationPosition>();
 
@@ -518,8 +514,6 @@ namespace GoogleSearchConvBeltPanel
 
             double StraightLength = PointExtentions.Point2PointDistance(SmallArcBottom, LargeArcBottom);
 
-           int NumOfDivisions = total;
-           
            double LargeArcPerimeter = 2 * Math.PI * LargeStart;
            double SmallArcPerimeter = 2 * Math.PI * SmallStart;
 
@@ -746,9 +740,7 @@ namespace GoogleSearchConvBeltPanel
 
             double RealValue = Math.Pow((double)tmp_pos / tmp_midpos, tmp_pow);
 
-            double ValueToRet = MinScale + RealValue * FactRange;
-
-            return ValueToRet;
+            return MinScale + RealValue * FactRange;
         }
 
         /// <summary>

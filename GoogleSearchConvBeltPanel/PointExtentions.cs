@@ -14,8 +14,7 @@ namespace GoogleSearchConvBeltPanel
             // Atan2 keeps the quadrant and handles X of zero; the origin gives angle 0 and length
             // 0, so it stays at (0,0).
             double tg = Math.Atan2(p1.Y, p1.X);
-            Point ret = new Point(lenght * Math.Cos(tg + Angle), lenght * Math.Sin(tg + Angle));
-            return ret;
+            return new Point(lenght * Math.Cos(tg + Angle), lenght * Math.Sin(tg + Angle));
         }
 
         public static  double Point2PointDistance(Point p1, Point p2)

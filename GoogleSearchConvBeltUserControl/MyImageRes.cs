@@ -122,8 +122,7 @@ namespace GoogleSearchConvBeltUserControl
                     return;
                 }
                 ((ICommunicationObject)serviceClient).BeginClose(null, null);
-                byte[] resBytes = e.Result;
-                MemoryStream ms = new MemoryStream(resBytes);
+                MemoryStream ms = new MemoryStream(e.Result);
                 BitmapImage bi = new BitmapImage();
                 // The stream is closed only after SetSource has read it.
                 bi.SetSource(ms); ms.Close();

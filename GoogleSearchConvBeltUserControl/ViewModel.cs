@@ -164,17 +164,15 @@ namespace GoogleSearchConvBeltUserControl
             GimageSearchClient gisc = new GimageSearchClient();
             // Wraps the client's Begin/End pair in a task, using the search text and the selected
             // maximum as arguments. A search that fails leaves the belt as it is.
-            IList<IImageResult> asyRes;
+            IList<IImageResult> res;
             try
             {
-                asyRes = await Task<IList<IImageResult>>.Factory.FromAsync<string, int>(gisc.BeginSearch, gisc.EndSearch, this._SearchText, this.MaxNumOfResultsSelected, null);
+                res = await Task<IList<IImageResult>>.Factory.FromAsync<string, int>(gisc.BeginSearch, gisc.EndSearch, this._SearchText, this.MaxNumOfResultsSelected, null);
             }
             catch (Exception)
             {
                 return;
             }
-
-            IList<IImageResult> res = asyRes;
 
             // With the service, all thumbnail bytes come back in one call, and Images is set only
             // when that call completes; without it, Images is set right away and each image loads

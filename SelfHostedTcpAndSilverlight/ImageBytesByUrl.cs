@@ -64,8 +64,7 @@ namespace SelfHostedTcpAndSilverlight
                 }
                 using (WebClient client = new WebClient())
                 {
-                    byte[] Result = client.DownloadData(address);
-                    return Result;
+                    return client.DownloadData(address);
                 }
             }
             catch (Exception)
